@@ -725,7 +725,7 @@ namespace WelteZo
                 parserOutFrame = hciParser.parse(slipFrame.slipFrameData, true, false, mutexLock);
                 if (showRxHciFrameCB != null)
                 {
-                    addUpdateItem(UpdateType.TX_HCI_FRAME, parserOutFrame);
+                    addUpdateItem(UpdateType.RX_HCI_FRAME, parserOutFrame);
                 }
             }
         }

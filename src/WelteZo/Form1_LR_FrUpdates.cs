@@ -1,3 +1,4 @@
+using System;
 using System.Windows.Forms;
 
 namespace WelteZo
@@ -18,4 +19,67 @@ namespace WelteZo
         RX_SERIAL_OCTETS = 4,
         WAKE_UP_CHARS = 5
     };
+
+    /// <summary>
+    /// GuiUpdateItem is one entry of the Backend's gui update fifo.
+    /// </summary>
+    internal class GuiUpdateItem
+    {
+        public UpdateType Cmd { get; set; }
+
+        public object Payload { get; set; }
+    }
+
+    /// <summary>
+    /// The handlers of the Backend's frame and octet updates. The Backend calls them on its worker
+    /// thread, so each hands its work to the window's thread.
+    /// </summary>
+    public partial class Form1
+    {
+        private void ShowTxHciFrame(HciLRFrame frame)
+        {
+            appendFrame("Tx", frame);
+        }
+
+        private void ShowRxHciFrame(HciLRFrame frame)
+        {
+            appendFrame("Rx", frame);
+        }
+
+        private void ShowAnalyzedHciFrame(HciLRFrame frame)
+        {
+            appendFrame("Analyzed", frame);
+        }
+
+        private void ShowTxWakeUpSeq(int nbr)
+        {
+            appendSniffer("Tx: " + nbr + " wake-up chars");
+        }
+
+        private void ShowTxSerialOctets(byte[] serialData)
+        {
+            appendSniffer("Tx: " + BitConverter.ToString(serialData).Replace('-', ' '));
+        }
+
+        private void ShowRxSerialOctets(byte[] serialData)
+        {
+            appendSniffer("Rx: " + BitConverter.ToString(serialData).Replace('-', ' '));
+        }
+
+        private void appendFrame(string kind, HciLRFrame frame)
+        {
+            BeginInvoke((MethodInvoker)delegate
+            {
+                textBoxOutput.AppendText(kind + ": " + formatter.FormatHciFrameForOutput(frame) + Environment.NewLine);
+            });
+        }
+
+        private void appendSniffer(string line)
+        {
+            BeginInvoke((MethodInvoker)delegate
+            {
+                textBoxSniffer.AppendText(line + Environment.NewLine);
+            });
+        }
+    }
 }
