@@ -190,9 +190,11 @@ namespace WelteZo
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(HCI_CMDs));
                 // StreamWriter creates the file or overwrites an existing one.
-                TextWriter SaveFileStream = new StreamWriter(file);
-                serializer.Serialize(SaveFileStream, hciCmdBase);
-                SaveFileStream.Close();
+                using (TextWriter SaveFileStream = new StreamWriter(file))
+                {
+                    serializer.Serialize(SaveFileStream, hciCmdBase);
+                    SaveFileStream.Close();
+                }
                 retVal = true;
             }
             catch (Exception)
@@ -494,8 +496,8 @@ namespace WelteZo
                 HciLRParser hciParser = HciLRParser.GetInstance();
                 foreach (SlipFrame slipFrame in slipDecFrameList)
                 {
-                    hciParser.parse(slipFrame.slipFrameData, crcIncluded, slipEncoded, mutexLock);
-                    parserOutFrame = hciParser.parse(slipFrame.slipFrameData, crcIncluded, slipEncoded, mutexLock);
+                    hciParser.parse(slipFrame.slipFrameData, crcIncluded, false, mutexLock);
+                    parserOutFrame = hciParser.parse(slipFrame.slipFrameData, crcIncluded, false, mutexLock);
                     sendHciFrameToModule(parserOutFrame);
                     if (showTxHciFrameCB != null)
                     {
@@ -714,7 +716,10 @@ namespace WelteZo
         {
             // Test input is appended to the same buffer the serial receiver uses, so it is decoded
             // together with any partial frame already held there.
-            rxBuffer.AddRange(inputBytes);
+            lock (mutexLock)
+            {
+                rxBuffer.AddRange(inputBytes);
+            }
             Slip slip = new Slip();
             List<SlipFrame> slipDecFrameList = slip.DecodeSlipFrame(rxBuffer, mutexLock);
             HciLRFrame parserOutFrame;

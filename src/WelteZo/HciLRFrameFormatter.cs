@@ -312,9 +312,9 @@ namespace WelteZo
         //Helper function to check if the ascii char is printable
         private bool IsPrintableCharacter(byte candidate)
         {
-            // Only bytes 0x21 to 0x7F count as printable. Everything else, including 0x20 itself,
-            // becomes a space in the converted text.
-            if (candidate > 0x20 && candidate <= 0x7F)
+            // Only bytes 0x21 to 0x7E count as printable. Everything else, including 0x20 itself
+            // and the delete character 0x7F, becomes a space in the converted text.
+            if (candidate > 0x20 && candidate < 0x7F)
                 return true;
             else
                 return false;

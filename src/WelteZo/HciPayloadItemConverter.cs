@@ -14,7 +14,7 @@ namespace WelteZo
                                              ITypeDescriptorContext context,
                                              Type destinationType)
         {
-            if (destinationType == typeof(HciPayloadItem))
+            if (destinationType == typeof(String))
             {
                 return true;
             }
@@ -132,8 +132,9 @@ namespace WelteZo
                             if (overflow != 0)
                             {
                                 item1.Value = item1.Value & maxValue;
-                                // Any exception here, including this one, is swallowed by the
-                                // catch below. Control then falls through to base.ConvertFrom.
+                                // A FormatException, this one or that of a malformed length, reaches
+                                // the caller with its reason. Any other exception is swallowed by the
+                                // catch below, and control falls through to base.ConvertFrom.
                                 throw new FormatException("The value is too big: This field has a size of "
                                                           + item1.Length + " Byte(s)");
                             }
@@ -141,11 +142,16 @@ namespace WelteZo
                         return item1;
                     }
                 }
+                catch (FormatException)
+                {
+                    throw;
+                }
                 catch (Exception)
                 {
                 }
             }
-            // This is reached when the text has no colon or comma, or when parsing failed.
+            // This is reached when the text has no colon or comma, or when parsing failed with an
+            // error other than a FormatException.
             return base.ConvertFrom(context, culture, value);
         }
     }

@@ -48,8 +48,9 @@ namespace WelteZo.Tests
         [Fact]
         public void ValueTooBigForItsLengthIsRefused()
         {
-            Assert.Throws<NotSupportedException>(() => converter.ConvertFrom(context, CultureInfo.InvariantCulture,
-                                                                             "Name: Mode, Len: 1, Value: 0x100"));
+            FormatException e = Assert.Throws<FormatException>(() => converter.ConvertFrom(context, CultureInfo.InvariantCulture,
+                                                                                           "Name: Mode, Len: 1, Value: 0x100"));
+            Assert.Contains("too big", e.Message);
         }
     }
 }
