@@ -277,13 +277,12 @@ namespace WelteZo
             }
             try
             {
-                int payloadIdx, cmdParamLength ;
+                int payloadIdx;
                 // If no catalogue has been loaded, hciCmdBase is null. The resulting exception is
                 // caught below and null is returned.
                 foreach (WmCommandEndpoint endpoint in hciCmdBase.Endpoints)
                 {
                     payloadIdx = 0;
-                    cmdParamLength = 0;
                     // Names are matched with case-sensitive Equals. The outer loop keeps running
                     // after a match, so when several endpoints share a name, the last one holding
                     // the command decides the result.
@@ -309,7 +308,6 @@ namespace WelteZo
                                     // above uint.MaxValue. A null Name throws at Trim. Either case
                                     // returns null instead of a partly filled command.
                                     hciCmd.Payload[payloadIdx].Value = Convert.ToUInt32(cmdPl.DefaultValue);
-                                    cmdParamLength += (int)cmdPl.Length;
                                     payloadIdx++;
                                 }                                
                                 // This break only leaves the command loop. Within one endpoint,

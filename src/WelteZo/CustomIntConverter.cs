@@ -127,7 +127,7 @@ namespace WelteZo
                 {
                     // Non-empty text never gets here, because the branch above catches any length
                     // over zero.
-                    return UInt32.Parse(txt, NumberStyles.HexNumber, (IFormatProvider)culture);
+                    return UInt32.Parse(txt, NumberStyles.HexNumber, culture);
                 }
             }
 

@@ -54,7 +54,7 @@ namespace WelteZo
                     if (ep.ID == endpiontId)
                     {
                         s = "[" + ep.Name + "]" + Environment.NewLine;
-                        break;;
+                        break;
                     }
                 }
             }
@@ -273,7 +273,7 @@ namespace WelteZo
                     }
 
                 }
-                catch(Exception e)
+                catch(Exception)
                 {
                     // Any exception, such as reading past the end of the payload, appends this
                     // marker. The text built up to that point is kept, so the fields decoded so
@@ -299,14 +299,11 @@ namespace WelteZo
                 }
                 else
                 {
-                    convertedList.Add((byte)0x20);
+                    convertedList.Add(0x20);
                 }
             }
 
-             string outputstr = ascii.GetString(convertedList.ToArray());
-    
-
-            return outputstr;
+            return ascii.GetString(convertedList.ToArray());
         }
 
         //Helper function to check if the ascii char is printable

@@ -114,8 +114,7 @@ namespace WelteZo
 
                         // A value may be written as hex, binary, octal, decimal or a quoted
                         // character, as CustomIntConverter accepts.
-                        UInt32 val = Convert.ToUInt32(uintConverter.ConvertFrom(null, CultureInfo.CurrentCulture, payloadItemValue));
-                        item1.Value = val;
+                        item1.Value = Convert.ToUInt32(uintConverter.ConvertFrom(null, CultureInfo.CurrentCulture, payloadItemValue));
                         // Fields of four or more bytes need no check, because a UInt32 cannot
                         // exceed them.
                         if (item1.Length < 4)
