@@ -91,11 +91,11 @@ namespace WelteZo
                         // The ByteOrder is copied from the existing item with the same name. The
                         // grid instance is expected to be the HciPayloadItem array, and when it is
                         // not, the new item keeps its default ByteOrder.
-                        HciPayloadItem[] context_Obj = context.Instance as HciPayloadItem[];
+                        HciPayloadItem[] gridItems = context.Instance as HciPayloadItem[];
                         HciPayloadItem compareItem = null;
-                        if (context_Obj != null)
+                        if (gridItems != null)
                         {
-                            foreach (HciPayloadItem item in context_Obj)
+                            foreach (HciPayloadItem item in gridItems)
                             {
                                 if (item.Name.Equals(name.Trim()))
                                 {
@@ -103,42 +103,42 @@ namespace WelteZo
                                 }
                             }
                         }
-                        HciPayloadItem item1 = new HciPayloadItem();
+                        HciPayloadItem newItem = new HciPayloadItem();
                         // int.Parse tolerates the leading space left after "Len:".
-                        item1.Length = int.Parse(asciiLength);
-                        item1.Name = name.Trim();
+                        newItem.Length = int.Parse(asciiLength);
+                        newItem.Name = name.Trim();
                         if (compareItem != null)
                         {
-                            item1.ByteOrder = compareItem.ByteOrder;
+                            newItem.ByteOrder = compareItem.ByteOrder;
                         }
 
                         // A value may be written as hex, binary, octal, decimal or a quoted
                         // character, as CustomIntConverter accepts.
-                        item1.Value = Convert.ToUInt32(uintConverter.ConvertFrom(null, CultureInfo.CurrentCulture, payloadItemValue));
+                        newItem.Value = Convert.ToUInt32(uintConverter.ConvertFrom(null, CultureInfo.CurrentCulture, payloadItemValue));
                         // Fields of four or more bytes need no check, because a UInt32 cannot
                         // exceed them.
-                        if (item1.Length < 4)
+                        if (newItem.Length < 4)
                         {
                             UInt32 maxValue = 0;
-                            for (int i = 0; i < item1.Length; i++)
+                            for (int i = 0; i < newItem.Length; i++)
                             {
                                 maxValue <<= 8;
                                 maxValue |= 0xff;
                             }
                             // Every bit above the field's byte size is overflow. For Length 2 the
                             // mask is 0xFFFF, so 0x12345 leaves 0x10000 and is rejected.
-                            UInt32 overflow = item1.Value & ~maxValue;
+                            UInt32 overflow = newItem.Value & ~maxValue;
                             if (overflow != 0)
                             {
-                                item1.Value = item1.Value & maxValue;
+                                newItem.Value = newItem.Value & maxValue;
                                 // A FormatException, this one or that of a malformed length, reaches
                                 // the caller with its reason. Any other exception is swallowed by the
                                 // catch below, and control falls through to base.ConvertFrom.
                                 throw new FormatException("The value is too big: This field has a size of "
-                                                          + item1.Length + " Byte(s)");
+                                                          + newItem.Length + " Byte(s)");
                             }
                         }
-                        return item1;
+                        return newItem;
                     }
                 }
                 catch (FormatException)
