@@ -101,7 +101,7 @@ namespace WelteZo
         /// <summary>
         /// The wake up char for asking the module to switch to active state.
         /// </summary>
-        private byte WakeUpChar = 0xC0;
+        private byte WakeUpChar = Slip.END;
 
         /// <summary>
         /// This list implements a fifo for communicating infos to gui, after backend background worker task 
